@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Uses only the base weapon manager behaviour.
+/// </summary>
+public class GiantBuddhaWeaponManager : WeaponManager
+{
+}
