@@ -151,8 +151,15 @@ public class CrownBossPanel : PanelScript {
 	
 	private void UpdateInfoColumn(int whichDay)
 	{
-		CrownBossModel.DailyCrownBossRewardInfo rewardInfo = Singleton<CrownBossModel>.instance.GetDailyCrownBossReward(whichDay);
-		
+		ShowReward(Singleton<CrownBossModel>.instance.GetDailyCrownBossReward(whichDay), rewardIcon, rewardAmount);
+		infoColumnDayText.text = Singleton<LocalizationModel>.instance.GetLocalizedString("DAY") + " " + whichDay + " " +  Singleton<LocalizationModel>.instance.GetLocalizedString("REWARD") + ":";
+	}
+	
+	/// <summary>
+	/// The reward's icon and amount, as the info column and the reward panel show them.
+	/// </summary>
+	public static void ShowReward(CrownBossModel.DailyCrownBossRewardInfo rewardInfo, tk2dSprite rewardIcon, tk2dTextMesh rewardAmount)
+	{
 		if (rewardInfo.crownBossRewardType == CrownBossModel.CrownBossRewardType.JoeBadge)
 		{
 			rewardIcon.SetSprite("weaponPartJoeBadge");
@@ -178,8 +185,6 @@ public class CrownBossPanel : PanelScript {
 			rewardIcon.SetSprite("gotchaBallClosed");
 			rewardAmount.text = "x" + rewardInfo.rewardAmount + " " + Singleton<LocalizationModel>.instance.GetLocalizedString("WEAPON_PARTS");			
 		}
-	
-		infoColumnDayText.text = Singleton<LocalizationModel>.instance.GetLocalizedString("DAY") + " " + whichDay + " " +  Singleton<LocalizationModel>.instance.GetLocalizedString("REWARD") + ":";
 	}
 	
 	private void CloseButtonClicked()

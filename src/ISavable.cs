@@ -1,0 +1,4 @@
+public interface ISavable {
+	SaveDict GetSaveDict();
+	void LoadSaveDict(SaveDict saveDict);
+}
