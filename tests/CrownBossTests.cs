@@ -159,9 +159,12 @@ public class CrownBossTests
 		panel.enageButton.Click();
 		Assert.False(controller.isCrownBattle);
 
+		int clicks = AudioController.instance.gameObject.GetComponents<AudioSource>().Length;
 		panel.smallCloseButton.Click();
 		Assert.DoesNotContain(panel, Object.FindObjectsOfType<CrownBossPanel>());
-		Assert.Equal("Sounds/soundButtonClick", Last<AudioSource>().clip.name);
+		AudioSource[] sounds = AudioController.instance.gameObject.GetComponents<AudioSource>();
+		Assert.Equal(clicks + 1, sounds.Length);
+		Assert.Equal("Sounds/soundButtonClick", sounds[clicks].clip.name);
 	}
 
 	[Fact]

@@ -170,6 +170,11 @@ namespace UnityEngine
 			return null;
 		}
 
+		public T[] GetComponents<T>() where T : class
+		{
+			return components.FindAll(component => component is T).ConvertAll(component => component as T).ToArray();
+		}
+
 		public void SetActive(bool value)
 		{
 			bool wasActive = activeInHierarchy;
