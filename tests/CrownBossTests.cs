@@ -68,7 +68,8 @@ public class CrownBossTests
 		CrownBossBusStop stop = Scene.BuildBusStop();
 		Host.RunFrame(0.1f);
 		Host.RunFrame(0.1f);
-		BossLWFSprite boss = Array.Find(Object.FindObjectsOfType<BossLWFSprite>(), b => b.transform.parent == stop.transform);
+		BossLWFSprite boss = Assert.Single(Object.FindObjectsOfType<BossLWFSprite>(), b => b.transform.parent == stop.transform);
+		Assert.Contains(Object.FindObjectsOfType<ParticleSystem>(), ps => ps.gameObject.name == "MapCrownBossAppearPS(Clone)");
 		Assert.Same(model.GetCurrentBossCustomization(), boss.bossSheet);
 		Assert.Equal(HairID.JustinSteven, boss.bossSheet.hairID);
 		Assert.Equal("TownWaveStart", boss.currentClip);
