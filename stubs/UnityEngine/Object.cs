@@ -45,16 +45,9 @@ namespace UnityEngine
 
 		public static void Destroy(Object obj)
 		{
-			GameObject go = obj as GameObject;
-			if (go != null)
-			{
-				go.transform.parent = null;
-				go.DestroyTree();
-			}
-			else
-			{
-				((Component)obj).gameObject.components.Remove((Component)obj);
-			}
+			GameObject go = (GameObject)obj;
+			go.transform.parent = null;
+			go.DestroyTree();
 		}
 
 		public static T[] FindObjectsOfType<T>() where T : Component
@@ -276,21 +269,7 @@ namespace UnityEngine
 
 	public class Behaviour : Component
 	{
-		private bool isEnabled = true;
-
-		public bool enabled
-		{
-			get { return isEnabled; }
-			set
-			{
-				bool wasEnabled = isEnabled;
-				isEnabled = value;
-				if (value && !wasEnabled && gameObject.activeInHierarchy)
-				{
-					Host.Send(this, "OnEnable");
-				}
-			}
-		}
+		public bool enabled = true;
 	}
 
 	public class MonoBehaviour : Behaviour
