@@ -119,14 +119,28 @@ public class CrownBossPanel : PanelScript {
 		{
 			enageButton.enabled = false;
 			engageButtonSprite.color = Color.gray;
-			// Refreshes about three times a second; it is not cancelled here, so it keeps running
-			// until the panel object goes away.
+			// Refreshes about three times a second until the boss comes back or the panel goes away.
 			InvokeRepeating ("UpdateTimerText", 0.0f, 0.33f);
 		}
 	}	
 	
 	private void UpdateTimerText()
 	{
+		// When the countdown runs out the day rolls over and engaging opens, as Initialize does.
+		if (Singleton<CrownBossModel>.instance.IsCrownBossAvailable())
+		{
+			CancelInvoke("UpdateTimerText");
+			Singleton<CrownBossModel>.instance.CheckCrownBossDay();
+			titleText.text = Singleton<LocalizationModel>.instance.GetLocalizedString("CROWN_BOSS") + " : " + Singleton<LocalizationModel>.instance.GetLocalizedString("DAY") + " " + Singleton<CrownBossModel>.instance.currentCrownBossDay;
+			infoColumnTimerText.text = Singleton<LocalizationModel>.instance.GetLocalizedString("NOW") + "!";
+			if (!Singleton<BossBattleController>.instance.isDoingBattleSequence
+				&& !Singleton<CrownBossController>.instance.isCrownBattle)
+			{
+				enageButton.enabled = true;
+				engageButtonSprite.color = Color.white;
+			}
+			return;
+		}
 		System.TimeSpan timeSpan = Singleton<CrownBossModel>.instance.GetCurrentTimeSpan();
 		// Only hours, minutes and seconds are shown, which fits since the span is always under
 		// about one day.

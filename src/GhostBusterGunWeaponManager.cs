@@ -133,10 +133,9 @@ public class GhostBusterGunWeaponManager : GunWeaponManager
             RaycastHit hit;
             if (Physics.Raycast(recPos, direction, out hit, 20f, mask))
             {
-                // One unit is taken off so the beam stops short of the hit point; if the hit is
-                // within one unit the distance is zero or negative and the percent below divides
-                // by it.
-                float distance = Vector2.Distance(hit.point, transform.position) - 1;
+                // One unit is taken off so the beam stops short of the hit point; a hit within one
+                // unit gives a beam of length zero.
+                float distance = Mathf.Max(Vector2.Distance(hit.point, transform.position) - 1, 0);
                 if (mainAmpUp)
                 {
                     mainAmpPercent += mainAmpStep;
@@ -185,7 +184,7 @@ public class GhostBusterGunWeaponManager : GunWeaponManager
                 {
                     newPosition.y =
                         step * loop;
-                    float percent = (float)newPosition.y / distance;
+                    float percent = (float)loop / (mainNodeCount - 1);
                     // Percent runs 0 to 1 along the beam, so with 2 cycles the sine completes two
                     // full waves between gun and hit.
                     float sine = Mathf.Sin(Mathf.Deg2Rad * (percent * mainCycles * 360));
@@ -222,7 +221,7 @@ public class GhostBusterGunWeaponManager : GunWeaponManager
                 {
                     newPosition.y =
                         step * loop;
-                    float percent = (float)newPosition.y / distance;
+                    float percent = (float)loop / (secondNodeCount - 1);
                     float sine = Mathf.Sin(Mathf.Deg2Rad * (percent * secondCycles * 360));
                     if (percent < 0.25f)
                     {
@@ -278,7 +277,7 @@ public class GhostBusterGunWeaponManager : GunWeaponManager
                 {
                     newPosition.y =
                         step * loop;
-                    float percent = (float)newPosition.y / distance;
+                    float percent = (float)loop / (thirdNodeCount - 1);
                     float sine = Mathf.Sin(
                         Mathf.Deg2Rad * (percent * thirdCycles * 360));
                     if (percent < 0.25f)

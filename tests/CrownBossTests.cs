@@ -159,6 +159,11 @@ public class CrownBossTests
 		Assert.Equal(Color.gray, panel.engageButtonSprite.color);
 		panel.enageButton.Click();
 		Assert.False(controller.isCrownBattle);
+		Host.RunFrame(12 * 3600);
+		Assert.Equal("Crown Boss : Day 5", panel.titleText.text);
+		Assert.Equal("NOW!", panel.infoColumnTimerText.text);
+		Assert.True(panel.enageButton.enabled);
+		Assert.Equal(Color.white, panel.engageButtonSprite.color);
 
 		int clicks = AudioController.instance.gameObject.GetComponents<AudioSource>().Length;
 		panel.smallCloseButton.Click();

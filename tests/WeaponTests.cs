@@ -46,6 +46,12 @@ public class WeaponTests
 		gun.TouchAction(null, 0, TouchType.Ended, new Vector3(1000, 15, 5));
 		Assert.False(gun.basePS.gameObject.activeSelf || gun.hitPS.gameObject.activeSelf);
 		Assert.False(sound.loop);
+
+		Scene.BuildWall(At(1000, -0.2f), GHConst.TAG_WALL, "Wall");
+		gun.TouchAction(null, 0, TouchType.Began, At(1000, -5));
+		gun.TouchAction(null, 0, TouchType.Moved, At(1000, -5));
+		Assert.Equal(0f, gun.mainlr.GetPosition(4).y);
+		Assert.True(float.IsFinite(gun.mainlr.GetPosition(1).x));
 	}
 
 	[Fact]

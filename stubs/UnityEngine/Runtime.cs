@@ -56,6 +56,7 @@ namespace UnityEngine
 		public static float Sin(float f) { return (float)System.Math.Sin(f); }
 		public static float Atan2(float y, float x) { return (float)System.Math.Atan2(y, x); }
 		public static float Floor(float f) { return (float)System.Math.Floor(f); }
+		public static float Max(float a, float b) { return System.Math.Max(a, b); }
 
 		public static float Lerp(float a, float b, float t)
 		{
