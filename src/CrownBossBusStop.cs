@@ -63,8 +63,8 @@ public class CrownBossBusStop : MonoBehaviour
 		GameObject prefab = Resources.Load("Prefabs/Maps/MapCrownBossLWF") as GameObject;
 		GameObject crownBossInstance = Instantiate(prefab, transform.position + new Vector3(-0.4f,-0.8f,-1), Quaternion.identity) as GameObject;
 		
-		GameObject booombox = Resources.Load("Prefabs/Maps/MapCrownBossAppearPS") as GameObject;
-		Instantiate(booombox, transform.position + new Vector3(-0.4f,-1.5f,-1), Quaternion.identity);
+		GameObject appearEffect = Resources.Load("Prefabs/Maps/MapCrownBossAppearPS") as GameObject;
+		Instantiate(appearEffect, transform.position + new Vector3(-0.4f,-1.5f,-1), Quaternion.identity);
 		
 		crownBossInstance.transform.parent = transform;
 		crownBoss = crownBossInstance.GetComponent<BossLWFSprite>();
@@ -87,8 +87,8 @@ public class CrownBossBusStop : MonoBehaviour
 	{
 		// Skips the effect and Destroy when no boss sprite exists.
 		if(crownBoss!=null) {
-			GameObject booombox = Resources.Load("Prefabs/Maps/MapCrownBossDisappearPS") as GameObject;
-			Instantiate(booombox, transform.position + new Vector3(-0.4f,-1.5f,-1), Quaternion.identity);
+			GameObject disappearEffect = Resources.Load("Prefabs/Maps/MapCrownBossDisappearPS") as GameObject;
+			Instantiate(disappearEffect, transform.position + new Vector3(-0.4f,-1.5f,-1), Quaternion.identity);
 			
 			Destroy(crownBoss.gameObject);
 		}
